@@ -270,6 +270,7 @@ public class Tite_Menu_Manager : MonoBehaviour
 
     public void Mouse_Sensitivity_Slider(float Mouse_Sens)
     {
+        PlayerPrefs.SetFloat("Mouse_Sensitivity", Mouse_Sens);
     }
 
     public void Reset_Mouse_Sens()
