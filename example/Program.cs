@@ -51,10 +51,17 @@ public static class Host
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         Input.keyDown = line == "Escape" ? KeyCode.Escape : KeyCode.None;
         MethodInfo control = words.Length == 0 ? null : typeof(Tite_Menu_Manager).GetMethod(words[0], BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly);
-        if (control != null)
-            menu.SendMessage(words[0], words.Length < 2 ? null : Convert.ChangeType(words[1], control.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture));
-        else if (Input.keyDown == KeyCode.None)
-            Console.WriteLine("The menu has no " + line);
+        try
+        {
+            if (control != null)
+                menu.SendMessage(words[0], words.Length < 2 ? null : Convert.ChangeType(words[1], control.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture));
+            else if (Input.keyDown == KeyCode.None)
+                Console.WriteLine("The menu has no " + line);
+        }
+        catch (Exception e)
+        {
+            Console.WriteLine("Cannot do " + line + ": " + e.GetBaseException().Message);
+        }
         menu.SendMessage("Update");
 
         menu.Mixer_Music.GetFloat("volumemusic", out float music);

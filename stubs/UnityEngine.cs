@@ -12,6 +12,8 @@ namespace UnityEngine
 {
     public class MonoBehaviour
     {
+        internal static bool awaking;
+
         //Runs the routine through to its end, each step a frame
         public void StartCoroutine(IEnumerator routine)
         {
@@ -22,7 +24,9 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value = null)
         {
             MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
+            awaking = methodName == "Awake";
             method.Invoke(this, value == null ? null : new[] { value });
+            awaking = false;
         }
     }
 
@@ -155,9 +159,11 @@ namespace UnityEngine.Audio
     {
         readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
 
+        //As in the engine, values set during Awake are ignored
         public bool SetFloat(string name, float value)
         {
-            parameters[name] = value;
+            if (!MonoBehaviour.awaking)
+                parameters[name] = value;
             return true;
         }
 

@@ -68,7 +68,7 @@ public class MenuTests
     public void Settings_apply_and_are_saved()
     {
         Tite_Menu_Manager menu = Host.Build_Menu();
-        foreach (string line in new[] { "Quality_Dropdown 3", "SetResolution 0", "Vsync 2", "fullscreen false", "Volume_Slider_Music -20", "Volume_Slider_SFX -5.5" })
+        foreach (string line in new[] { "Quality_Dropdown 3", "SetResolution 0", "Vsync 2", "Vsync fast", "fullscreen false", "Volume_Slider_Music -20", "Volume_Slider_SFX -5.5" })
             Host.Handle_Line(menu, line);
 
         menu.Mixer_Music.GetFloat("volumemusic", out float music);

@@ -54,13 +54,13 @@ public class Tite_Menu_Manager : MonoBehaviour
     private void Awake()
     {
         
-        Player_Prefs_Load();
         resolutions = Screen.resolutions;
     }
 
     //Resolution Drop Down After Build
     void Start()
     {
+        Player_Prefs_Load();
         Resolution_Dropdown.ClearOptions();
 
         List<string> options = new List<string>();
