@@ -227,8 +227,7 @@ public class Tite_Menu_Manager : MonoBehaviour
         QualitySettings.SetQualityLevel(qualityindex);
 
         //Stores the drop down value as a int cause of savecode for player prefs
-        int qualitynum = qualityindex;
-        PlayerPrefs.SetInt("Graphics_Quality", qualitynum);
+        PlayerPrefs.SetInt("Graphics_Quality", qualityindex);
     }
 
     //Sets Resolution
@@ -250,8 +249,7 @@ public class Tite_Menu_Manager : MonoBehaviour
             QualitySettings.vSyncCount = 2;
 
         //Used for ints when saving. like quality level
-        int vsync = vsyncindex;
-        PlayerPrefs.SetInt("Vsync",vsync);
+        PlayerPrefs.SetInt("Vsync",vsyncindex);
     }
 
     //Set volume for music in options menu
@@ -287,14 +285,12 @@ public class Tite_Menu_Manager : MonoBehaviour
         if (!isfullscreen)
         {
             Debug.Log("Windowed Mode");
-            int fullscreen = 0;
-            PlayerPrefs.SetInt("Fullscreen", fullscreen);
+            PlayerPrefs.SetInt("Fullscreen", 0);
         }
         else if(isfullscreen)
         {
             Debug.Log("Fullscreen Mode");
-            int fullscreen = 1;
-            PlayerPrefs.SetInt("Fullscreen", fullscreen);
+            PlayerPrefs.SetInt("Fullscreen", 1);
         }
             
     }
